@@ -1,0 +1,59 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class FlowLight : MonoBehaviour {
+    [Header("速度")]
+    public float speed;
+    [Header("delay时间")]
+    public float delay;
+
+    float startX;
+    float endX;
+
+    RectTransform t;
+    RectTransform P;
+
+    bool isMove;
+    float nowTime;
+    float nowDelayTime;
+    void Start () {
+        t = GetComponent<RectTransform>();
+        P = transform.parent.GetComponent<RectTransform>();
+
+        // The start point is half the parent's width plus half this element's width to the left,
+        // and the end point is the same distance to the right.
+        startX = t.anchoredPosition.x- t.sizeDelta.x * 0.5f- P.sizeDelta.x * 0.5f;
+        endX = t.anchoredPosition.x + t.sizeDelta.x * 0.5f + P.sizeDelta.x * 0.5f;
+        t.anchoredPosition = new Vector2(startX, t.anchoredPosition.y);
+        isMove = true;
+    }
+	
+	void Update ()
+    {
+        if(isMove)
+        {
+            // nowTime is the lerp fraction, so one sweep lasts 1/speed seconds. For example, a
+            // speed of 0.5 gives a 2-second sweep.
+            nowTime += speed * Time.deltaTime;
+            var currX = Mathf.Lerp(startX, endX, nowTime);
+            t.anchoredPosition = new Vector2(currX, t.anchoredPosition.y);
+            // Lerp clamps at 1, so currX reaches endX exactly and the sweep ends. After that,
+            // delay seconds pass before the next sweep starts.
+            if(currX>= endX)
+            {
+                isMove = false;
+            }
+        }
+        else
+        {
+            nowDelayTime += Time.deltaTime;
+            if(nowDelayTime>=delay)
+            {
+                nowDelayTime = 0;
+                isMove = true;
+                nowTime = 0;
+            }
+        }
+
+    }
+}
