@@ -334,7 +334,7 @@ public class BattleUI : UIBase
         listGoldAniPool.Enqueue(gold.GetComponent<Image>());
         // Each landed coin adds one share to the label; the last coin shows the exact total so
         // rounding cannot leave a gap.
-        if (goldIndex == goldCount)
+        if (goldIndex >= goldCount)
         {
             lblTotalGold.text = "$" + GameTool.GoldToString(totalGold);
         }

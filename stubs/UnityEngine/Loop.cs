@@ -46,7 +46,8 @@ namespace UnityEngine
                 Call("FixedUpdate");
             }
             Time.inFixed = false;
-            Collider.TriggerPass();
+            // No simulated time passes while paused (timeScale 0), so no trigger contacts either.
+            if (Time.deltaTime > 0) Collider.TriggerPass();
             Call("Update");
             Coroutines.Tick();
             foreach (Action a in updaters.ToArray()) Run(a);
