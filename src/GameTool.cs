@@ -223,12 +223,8 @@ public static class GameTool
             string timestr = www.text.Substring(2); //返回服务器时间
             System.DateTime converted = System.DateTime.MinValue;
             converted = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1)).AddMilliseconds(System.Convert.ToDouble(timestr));
-            System.DateTime RealTime = converted.AddHours(-8);
-            
-            System.DateTime utc11 = System.DateTime.UtcNow;
-            System.DateTime dt11 = System.DateTime.Now;
-            System.TimeSpan ts21 = utc11 - dt11;
-            ServerTime = RealTime - ts21;
+            // Local time, as the device clock that GetTime falls back to.
+            ServerTime = converted;
 
             // Records the game time at download, so GetTime can add only what has passed since.
             GameTimerScend = GameApp.GameTime;

@@ -83,14 +83,11 @@ public class PlayerInfo : SingleBase<PlayerInfo>
 
         currLevel = PlayerPrefsTools.GetData("PlayerCurrLevel", 1);
         // Stored Exp is the lifetime total; progress within the level is that total minus the
-        // previous level's requirement.
-        if (CurrLevel == 1)
+        // requirements of the levels already passed, as Cost takes them off.
+        this.CurrExp = GetItemType(ItemType.Exp);
+        for (int level = 1; level < CurrLevel; level++)
         {
-            this.CurrExp = GetItemType(ItemType.Exp);
-        }
-        else
-        {
-            this.CurrExp = GetItemType(ItemType.Exp) - PlayerDataModule.GetData(LastLevel).DataTemp.Exp;
+            this.CurrExp -= PlayerDataModule.GetData(level).DataTemp.Exp;
         }
         EventManager.Add("EquipSkinChange", OnEquipSkinChange);
         OnEquipSkinChange(null);

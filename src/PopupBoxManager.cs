@@ -53,9 +53,18 @@ public class PopupBoxManager : SingleBase<PopupBoxManager>
         if (getInstance.PopupBoxRoot == null) return;
 
         getInstance.ClosePopupBox(type);
-        UIManager.getInstance.Close<PopupBoxRoot>();
+        // Closing a popup shows the next one in its queue; the root stays open while one shows.
+        if (!getInstance.IsShowing(getInstance._popupBoxYesUi) && !getInstance.IsShowing(getInstance._popupBoxYesOrNoUi))
+        {
+            UIManager.getInstance.Close<PopupBoxRoot>();
+        }
     }
     
+    private bool IsShowing(UIBase popup)
+    {
+        return popup != null && popup.gameObject.activeSelf;
+    }
+
     private void ShowTips( string text)
     {
         // The tip view is loaded once and reused; each call only replaces its text and restarts

@@ -92,7 +92,7 @@ public class PopupBoxYesUI : PopupBoxUIBase
                 data.btnYesEvent();
             }
 
-            PopupBoxManager.Close(PopupBoxType.Yes);
+            PopupBoxManager.Close(data.PopupBoxType);
         });
     }
 
