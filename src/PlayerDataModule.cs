@@ -10,35 +10,28 @@ namespace GardeVan
     public class PlayerDataModule
     {
         private readonly Dictionary<int, PlayerDataItem> dicData = new Dictionary<int, PlayerDataItem>();
-        private int maxLevel;
 
         public PlayerDataModule()
         {
             foreach (Player_Item item in DataModuleManger.Models.GetPlayer_ItemModelInstance().GetAllElements())
             {
                 dicData[item.Level] = new PlayerDataItem(item, this);
-                if (item.Level > maxLevel)
+                if (item.Level > MaxLevel)
                 {
-                    maxLevel = item.Level;
+                    MaxLevel = item.Level;
                 }
             }
         }
 
-        public int MaxLevel
-        {
-            get
-            {
-                return maxLevel;
-            }
-        }
+        public int MaxLevel { get; private set; }
 
         /// <summary>
-        /// The row of this level (levels past the top give the top row), or null.
+        /// The row of this level, or null.
         /// </summary>
         public PlayerDataItem GetData(int level)
         {
             PlayerDataItem item;
-            dicData.TryGetValue(level > maxLevel ? maxLevel : level, out item);
+            dicData.TryGetValue(level, out item);
             return item;
         }
 

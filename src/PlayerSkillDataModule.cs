@@ -43,12 +43,12 @@ public class PlayerSkillDataItem
     public int MaxLevel { get; private set; }
 
     /// <summary>
-    /// The data of this level (levels past the top give the top level's), or null.
+    /// The data of this level, or null.
     /// </summary>
     public LevelData GetData(int level)
     {
         LevelData data;
-        dicLevel.TryGetValue(level > MaxLevel ? MaxLevel : level, out data);
+        dicLevel.TryGetValue(level, out data);
         return data;
     }
 

@@ -7,7 +7,7 @@ using LocalModels.Bean;
 /// </summary>
 public class SkinDataModule
 {
-    private const string EquipKey = "SkinEquip";
+    internal const string EquipKey = "SkinEquip";
 
     public SkinDataModule()
     {
@@ -86,16 +86,6 @@ public class SkinDataModule
         skin.IsEquip = true;
         EventManager.Call("EquipSkinChange", skin);
     }
-
-    internal bool IsFirst(SkinDataItem skin)
-    {
-        return skin == ListData[0];
-    }
-
-    internal void SetEquip(SkinDataItem skin)
-    {
-        PlayerPrefsTools.SetData(EquipKey, skin.DataTemp.ID);
-    }
 }
 
 /// <summary>
@@ -131,7 +121,7 @@ public class SkinDataItem
     {
         get
         {
-            return module.IsFirst(this) || PlayerPrefsTools.GetData(HaveKey + DataTemp.ID, false);
+            return module.ListData[0] == this || PlayerPrefsTools.GetData(HaveKey + DataTemp.ID, false);
         }
     }
 
@@ -149,7 +139,7 @@ public class SkinDataItem
         {
             if (value)
             {
-                module.SetEquip(this);
+                PlayerPrefsTools.SetData(SkinDataModule.EquipKey, DataTemp.ID);
             }
         }
     }

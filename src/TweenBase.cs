@@ -28,7 +28,7 @@ namespace Tween
         /// <summary>
         /// Plays from where it stands back to `from`, then calls onFinished.
         /// </summary>
-        public void PlayBackwards(Action onFinished = null)
+        public void PlayBackwards(Action onFinished)
         {
             Play(-1, onFinished);
         }

@@ -38,14 +38,14 @@ namespace LocalModels
         protected int readInt()
         {
             int value;
-            int.TryParse(NextField().Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out value);
+            int.TryParse(NextField(), NumberStyles.Integer, CultureInfo.InvariantCulture, out value);
             return value;
         }
 
         protected float readFloat()
         {
             float value;
-            float.TryParse(NextField().Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+            float.TryParse(NextField(), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
             return value;
         }
 

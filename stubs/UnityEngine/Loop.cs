@@ -112,41 +112,34 @@ namespace UnityEngine
     {
         static float delta;
         internal static bool inFixed;
-        internal static double now, unscaledNow;
+        internal static double now;
 
         // Inside FixedUpdate this is the fixed step, as in Unity.
         public static float deltaTime { get { return inFixed ? fixedDeltaTime : delta; } }
         public static float unscaledDeltaTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time { get { return (float)now; } }
-        public static float unscaledTime { get { return (float)unscaledNow; } }
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get; private set; }
 
         internal static void Advance(float seconds)
         {
             unscaledDeltaTime = seconds;
             delta = seconds * timeScale;
             now += delta;
-            unscaledNow += seconds;
-            frameCount++;
         }
 
         internal static void Reset()
         {
             delta = unscaledDeltaTime = 0;
-            now = unscaledNow = 0;
+            now = 0;
             timeScale = 1f;
-            frameCount = 0;
         }
     }
 
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+    public enum TouchPhase { Began = 0, Moved = 1, Ended = 3 }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -166,7 +159,7 @@ namespace UnityEngine
         // One finger from now on, in this phase at this screen point (also the mouse position).
         public static void SetTouch(TouchPhase phase, Vector2 position)
         {
-            touch = new Touch { fingerId = 0, phase = phase, position = position };
+            touch = new Touch { phase = phase };
             touchCount = 1;
             mousePosition = position;
         }
@@ -260,11 +253,6 @@ namespace UnityEngine
             running.RemoveAll(c => c.done);
         }
 
-        internal static void Stop(Coroutine c) { if (c != null) c.done = true; }
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine c in running) if (ReferenceEquals(c.owner, owner) && c.stack.Contains(routine)) c.done = true;
-        }
         internal static void StopAll(MonoBehaviour owner) { foreach (Coroutine c in running) if (ReferenceEquals(c.owner, owner)) c.done = true; }
         internal static void Clear() { foreach (Coroutine c in running) c.done = true; running.Clear(); }
     }

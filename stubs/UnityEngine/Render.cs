@@ -146,14 +146,10 @@ namespace UnityEngine
         // Every clip started, by Play or PlayOneShot, in order.
         public readonly List<AudioClip> playedClips = new List<AudioClip>();
 
-        // Clips have no length here: playing lasts until Stop.
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
             if (clip != null)
             {
-                isPlaying = true;
                 playedClips.Add(clip);
             }
         }
@@ -165,7 +161,6 @@ namespace UnityEngine
 
         public void Stop()
         {
-            isPlaying = false;
         }
     }
 
@@ -176,11 +171,8 @@ namespace UnityEngine
 
     public static class Handheld
     {
-        public static int vibrateCount { get; private set; }
-
         public static void Vibrate()
         {
-            vibrateCount++;
         }
     }
 }

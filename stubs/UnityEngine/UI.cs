@@ -83,13 +83,11 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
-        Image targetImage;
 
-        // The Image on the same object unless one was set.
+        // The Image on the same object.
         public Image image
         {
-            get { return targetImage != null ? targetImage : GetComponent<Image>(); }
-            set { targetImage = value; }
+            get { return GetComponent<Image>(); }
         }
     }
 

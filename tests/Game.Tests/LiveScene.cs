@@ -22,7 +22,9 @@ public static class LiveScene
 
     static LiveScene()
     {
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", Path.Combine(Path.GetTempPath(), "livetests-" + Guid.NewGuid().ToString("N")));
+        string data = Path.Combine(Path.GetTempPath(), "livetests-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", data);
+        AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { Directory.Delete(data, true); } catch (IOException) { } };
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         Local = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
