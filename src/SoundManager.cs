@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -7,7 +6,6 @@ using UnityEngine;
 public class SoundManager : SingleBase<SoundManager>
 {
     private AudioSource audioSource;
-    private readonly Dictionary<SoundName, AudioClip> dicClip = new Dictionary<SoundName, AudioClip>();
 
     public bool IsSound
     {
@@ -38,12 +36,7 @@ public class SoundManager : SingleBase<SoundManager>
         {
             return;
         }
-        AudioClip clip;
-        if (!dicClip.TryGetValue(soundName, out clip))
-        {
-            clip = Resources.Load<AudioClip>("Sound/" + soundName);
-            dicClip[soundName] = clip;
-        }
+        AudioClip clip = Resources.Load<AudioClip>("Sound/" + soundName);
         if (clip == null)
         {
             return;
