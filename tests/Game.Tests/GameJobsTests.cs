@@ -2,11 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using System.Text.RegularExpressions;
-using System.Threading.Tasks;
 using Xunit;
 using static PlayHost;
 
@@ -36,32 +32,12 @@ public class GameJobsTests
     [Fact]
     public void Job01_Launch()
     {
-        // The web requests go to a local server that records their request lines and answers 404.
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
+        // The web requests go to the tests' local server, which records their paths and answers 404.
         var requests = new List<string>();
-        var serve = Task.Run(() =>
-        {
-            try
-            {
-                while (true)
-                    using (var client = listener.AcceptTcpClient())
-                    {
-                        var reader = new StreamReader(client.GetStream());
-                        string line = reader.ReadLine();
-                        while (!string.IsNullOrEmpty(reader.ReadLine())) { }
-                        lock (requests) requests.Add(line);
-                        client.GetStream().Write(Encoding.ASCII.GetBytes("HTTP/1.1 404 Not Found\r\nContent-Length: 0\r\nConnection: close\r\n\r\n"));
-                    }
-            }
-            catch (Exception) { } // stopped
-        });
-        string url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
-        const string config = "GET /GameConfig/raw/master/CityDestructionKing HTTP/1.1", time = "GET /cgi-bin/gts/time5a.pr?a=1 HTTP/1.1";
+        LiveScene.Reply = path => { lock (requests) requests.Add(path); return (404, ""); };
+        const string config = "/GameConfig/raw/master/CityDestructionKing", time = "/cgi-bin/gts/time5a.pr?a=1";
         Func<bool> both = () => { lock (requests) return requests.Contains(config) && requests.Contains(time); };
-        string o = Run("screen;wait 0.2;screen;wait 1;screen", hosts: "config.example=" + url + ",www.hko.gov.hk=" + url, until: both);
-        listener.Stop();
-        serve.Wait();
+        string o = Run("screen;wait 0.2;screen;wait 1;screen", hosts: "config.example=" + LiveScene.Local + ",www.hko.gov.hk=" + LiveScene.Local, until: both);
 
         var loading = Screens(o, "LoadSceneUI");
         Assert.Contains("lblSlider=(0%)", loading[0]);
