@@ -441,6 +441,10 @@ public class PlayerControl : SingletonMono<PlayerControl>
         {
             moveDis = Time.deltaTime * BackMoveSpeed;
         }
+        if (MoveDistance + moveDis > backMaxDistance)
+        {
+            moveDis = backMaxDistance - MoveDistance;
+        }
         MoveDistance += moveDis;
         Point.transform.Translate(Vector3.forward * moveDis * -1f);
 

@@ -125,6 +125,25 @@ public class RuleTests
     }
 
     [Fact]
+    public void NormalReturn_EndsAtStart()
+    {
+        Fresh();
+        PlayerPrefsTools.SetData("IsGuideComplete", true);
+        // With this map the untouched ball stays under the break cap and takes the normal return.
+        UnityEngine.Random.InitState(2);
+        Game();
+        var player = PlayerControl.Instance;
+        float start = player.Point.position.z;
+        bool superBack = false;
+        GameManager.Instance.ChangeState(GameState.Gameing);
+        Assert.True(Until(() => player.ActorState == ActorState.Back, 30));
+        Assert.True(Until(() => { superBack |= player.ActorState == ActorState.SuperBack; return player.ActorState == ActorState.Run; }, 60));
+        Assert.False(superBack, "the run ended in the forced return");
+        Assert.Equal(start, player.Point.position.z, 0.001);
+        Assert.DoesNotContain("Exception", TakeLog());
+    }
+
+    [Fact]
     public void FailedAd_PaysNothing()
     {
         Fresh();
