@@ -287,13 +287,15 @@ public class BattleUI : UIBase
     {
         goldIndex = 0;
         totalGold += gold;
-        // One coin per 500 gold, capped at 5. 1200 gold gives 2 coins of 600 each. Under 500 gold
-        // gives 0 coins, so nothing flies, the label is not updated, and GoldPrice divides by
-        // zero.
+        // One coin per 500 gold, at least 1 and at most 5. 1200 gold gives 2 coins of 600 each.
         goldCount = (int)(gold / 500f);
         if (goldCount > 5)
         {
             goldCount = 5;
+        }
+        else if (goldCount < 1)
+        {
+            goldCount = 1;
         }
         GoldPrice = gold / goldCount;
         Vector2 ceterPos = GameTool.WorldToUI(pos, goldAnimation);

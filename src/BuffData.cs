@@ -53,8 +53,7 @@ public class BuffData
 
     public BuffData(ActorBuff buffCarrier, int tempID)
     {
-        // The id comes from the current clock tick, so two buffs made in the same tick can share
-        // an id.
+        // Each buff gets the next id from the manager, so no two share one.
         id = SingleBase<BuffManager>.getInstance.CreateBuffDataId();
         // GetBuffTemp returns null for an unknown id, and InitData then fails reading its
         // interval.
@@ -92,7 +91,8 @@ public class BuffData
             {
                 case BuffExecuteType.Once:
                 {
-                    if (!isTriggerOnce)
+                    // Entered once; a started knockback is then driven every step until it ends.
+                    if (!isTriggerOnce || _buffRepel != null)
                     {
                         TriggerEnter();
                         isTriggerOnce = true;
@@ -101,11 +101,11 @@ public class BuffData
                 }
                 case BuffExecuteType.Loop:
                 {
-                    // buffInterval is never reset after firing, so once it is full a loop buff
-                    // fires every step, like the duration type.
+                    // buffInterval is reset after firing, so a loop buff fires once per interval.
                     if (buffInterval >= BuffTemp.interval)
                     {
                         TriggerEnter();
+                        buffInterval = 0;
                     }
                     else
                     {

@@ -97,12 +97,14 @@ public class BuffManager : SingleBase<BuffManager>
        return null;
    }
 
+   private long lastBuffDataId;
+
    /// <summary>
    /// 生成buff数据唯一ID
    /// </summary>
    /// <returns></returns>
    public long CreateBuffDataId()
    {
-       return System.DateTime.UtcNow.Ticks;
+       return ++lastBuffDataId;
    }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -106,13 +107,13 @@ public class BuffTemp
 
         str += coverBuffStr + ",";
         //延时时间
-        str += delay + ",";
+        str += delay.ToString(CultureInfo.InvariantCulture) + ",";
         //持续时间
-        str += duration + ",";
+        str += duration.ToString(CultureInfo.InvariantCulture) + ",";
         //间隔时间
-        str += interval + ",";
+        str += interval.ToString(CultureInfo.InvariantCulture) + ",";
         //buff数值 
-        str += buffValue;
+        str += buffValue.ToString(CultureInfo.InvariantCulture);
         
         // Every call writes the record to the log.
         Debug.Log(str);
@@ -153,15 +154,15 @@ public class BuffTemp
         }
 
         //延时时间
-        delay = float.Parse(res[5]);
+        delay = float.Parse(res[5], CultureInfo.InvariantCulture);
 
         //持续时间
-        duration = float.Parse(res[6]);
+        duration = float.Parse(res[6], CultureInfo.InvariantCulture);
 
         //间隔时间
-        interval = float.Parse(res[7]);
+        interval = float.Parse(res[7], CultureInfo.InvariantCulture);
 
         //buff数值
-        buffValue = float.Parse(res[8]);
+        buffValue = float.Parse(res[8], CultureInfo.InvariantCulture);
     }
 }

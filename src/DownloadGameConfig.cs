@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
 
-[SerializeField]
+[System.Serializable]
 public class GameConfigData
 {
     public int CheckCheckSkillLevelUpGameNum;

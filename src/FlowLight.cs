@@ -37,9 +37,9 @@ public class FlowLight : MonoBehaviour {
             nowTime += speed * Time.deltaTime;
             var currX = Mathf.Lerp(startX, endX, nowTime);
             t.anchoredPosition = new Vector2(currX, t.anchoredPosition.y);
-            // Lerp clamps at 1, so currX reaches endX exactly and the sweep ends. After that,
-            // delay seconds pass before the next sweep starts.
-            if(currX>= endX)
+            // The sweep ends once the fraction reaches 1, as Lerp's result there may fall just
+            // short of endX. After that, delay seconds pass before the next sweep starts.
+            if(nowTime >= 1)
             {
                 isMove = false;
             }

@@ -91,10 +91,8 @@ btnCollect.gameObject.SetActive(false);
     private void OnBtnVideoCollectClick()
     {
 
-        // The multiplier is applied before the video plays, so gold stays multiplied even if the
-        // reward callback never runs.
-        gold *= multiple;
-        SDKManager.ShowVideo(ADTrigger.GameResult, DoReward);
+        // The multiplier is applied only once the video has been watched to the end.
+        SDKManager.ShowVideo(ADTrigger.GameResult, () => { gold *= multiple; DoReward(); });
     }
 
     private void DoReward()

@@ -78,12 +78,13 @@ public static class GameTool
 
 
     /// <summary>
-    /// Returns 0 when the string is null or not a number. Parsing follows the current culture.
+    /// Returns 0 when the string is null or not a number. Tables write a dot decimal whatever the
+    /// device's culture.
     /// </summary>
     public static double ToDouble(this string str)
     {
         double data = 0;
-        double.TryParse(str, out data);
+        double.TryParse(str, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out data);
         return data;
     }
 
@@ -217,14 +218,14 @@ public static class GameTool
                 yield break;
             }
 
-            IsServerTimeDownload = true;
-
             // Drops the first two characters and reads the rest as milliseconds since 1970.
             string timestr = www.text.Substring(2); //返回服务器时间
             System.DateTime converted = System.DateTime.MinValue;
             converted = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1)).AddMilliseconds(System.Convert.ToDouble(timestr));
             // Local time, as the device clock that GetTime falls back to.
             ServerTime = converted;
+            // Set only once the answer has been read, so an unreadable one leaves the device clock.
+            IsServerTimeDownload = true;
 
             // Records the game time at download, so GetTime can add only what has passed since.
             GameTimerScend = GameApp.GameTime;

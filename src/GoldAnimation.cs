@@ -203,7 +203,7 @@ public class GoldAnimation : MonoBehaviour
     {
         yield return new WaitForSeconds(delayFly);
         // The target is a world position, while the bouncing above moves localPosition.
-        transform.DOMove(flyTraget, .3f).OnComplete(() =>
+        transform.DOMove(flyTraget, flyDuration).OnComplete(() =>
         {
             if (completeAction != null)
                 completeAction(gameObject);

@@ -47,9 +47,8 @@ btnCollect.gameObject.SetActive(SDKManager.IsEnabledAd(ADTrigger.PlayerLevelUp))
 
     private void OnBtnVideoClick()
     {
-        // Multiplied before the video is shown, not inside the callback.
-        rewardGold *= multiple;
-        SDKManager.ShowVideo(ADTrigger.PlayerLevelUp, DoReward);
+        // Multiplied inside the callback, so only a finished video pays the multiple.
+        SDKManager.ShowVideo(ADTrigger.PlayerLevelUp, () => { rewardGold *= multiple; DoReward(); });
     }
 
     private void DoReward()

@@ -57,7 +57,11 @@ public class LoadSceneUI : UIBase {
         nowProgress = 0;
         allProgress = 0;
         Proportion = 0;
-        // Each reset starts a new loop; Close stops only the most recently stored task.
+        // Each reset stops the previous loop before it starts a new one.
+        if (loadTask != null)
+        {
+            loadTask.Stop();
+        }
         loadTask = TaskManager.CreateTask(YieldLoad());
         loadTask.Start();
     }

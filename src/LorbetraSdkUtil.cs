@@ -68,6 +68,11 @@ public class LorbetraSdkUtil : MonoBehaviour
         catch (Exception e)
         {
             Debug.LogError("Unity-ShowAD:" + e.ToString());
+            // The ad never showed, so the caller hears that it failed.
+            if (callback != null)
+            {
+                callback(false);
+            }
         }
     }
 

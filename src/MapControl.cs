@@ -220,6 +220,11 @@ public class MapControl : SingletonMono<MapControl>
             }
         }
         //根据玩家解锁的区域加载障碍物对象
+        // A clipped grid's extent depends on maxDistance, so the cache holds only while it stays.
+        if (maxDistance != PlayerInfo.MaxDistance)
+        {
+            dicRange.Clear();
+        }
         maxDistance = PlayerInfo.MaxDistance;
         List<MapDataItem> dtaArray = DataModuleManger.GetDataModule<MapDataModulle>().GetDataArray(maxDistance);
         List<ObsDataItem> obsArray = null;
@@ -312,12 +317,9 @@ public class MapControl : SingletonMono<MapControl>
                 tempRange.maxPos = new Vector2(maxx, maxz);
                 rangeList.Add(tempRange);
             }
-            // Clipped grids are not cached, because their extent depends on the current
-            // maxDistance.
-            if (maxDistance >= mapData.DataTemp.MaxDistance)
-            {
-                dicRange[mapData.DataTemp.ID] = rangeList;
-            }
+            // Clipped grids are cached too, so every obstacle of the section claims cells in one
+            // grid; LoadObs drops the cache when maxDistance changes.
+            dicRange[mapData.DataTemp.ID] = rangeList;
         }
 
         List<RangeInfo> activeList = new List<RangeInfo>();

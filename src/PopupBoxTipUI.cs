@@ -3,7 +3,8 @@ using UnityEngine.UI;
 using UnityEngine;
 
 /// <summary>
-/// Short-lived text tip that hides itself and the popup root after a fixed delay.
+/// Short-lived text tip that hides itself after a fixed delay, and the popup root unless a
+/// confirmation popup under it still shows.
 /// </summary>
 public class PopupBoxTipUI : PopupBoxUIBase
 {
@@ -32,6 +33,11 @@ public class PopupBoxTipUI : PopupBoxUIBase
     {   
         yield return new WaitForSeconds(2f);
         UIManager.getInstance.Close<PopupBoxTipUI>();
+        // The shared root stays open while another popup under it still shows.
+        foreach (Transform popup in transform.parent)
+        {
+            if (popup.gameObject.activeSelf) yield break;
+        }
         UIManager.getInstance.Close<PopupBoxRoot>();
     }
 }

@@ -28,9 +28,9 @@ public class ReStartUI : UIBase
 
     private void OnBtnReStartClick()
     {
-        // The task is created once and reused on later restarts. Start() runs the same countdown,
-        // which reads the shared closeTime field.
-        if (task == null)
+        // A task that is no longer running may have spent its countdown, so a new one is created;
+        // the countdown reads the shared closeTime field.
+        if (task == null || !task.Running)
         {
             task = TaskManager.CreateTask(YieldClose());
         }

@@ -175,8 +175,9 @@ public class UIManager : SingleBase<UIManager>
         //遍历找到当前已经显示的ui的最大层级
         for (int i = 0; i <listView.Count; i++)
         {
-            // Only active views with a Canvas count; equal orders keep the first one found.
-            if (listView[i].Canvas != null && listView[i].gameObject.activeSelf && listView[i].Canvas.sortingOrder > curOrder)
+            // Only active views with a Canvas count, top-layer views aside; equal orders keep the
+            // first one found.
+            if (listView[i].Canvas != null && !listView[i].isMaxLayer && listView[i].gameObject.activeSelf && listView[i].Canvas.sortingOrder > curOrder)
             {
                 curOrder = listView[i].Canvas.sortingOrder;
                 view = listView[i];

@@ -201,6 +201,10 @@ public class GameJobsTests
         int multiple = int.Parse(Regex.Match(Screens(video, "GameResultUI").Last(), "lblMultiple=(\\d)倍").Groups[1].Value);
         Assert.Contains("event GameResult_Complete", video);
         Assert.Equal(gold * multiple, Gold(data));
+        // Videos that fail pay no multiple, then or on the free collect.
+        data = NewData();
+        Run(FirstRunScript + "click btnVideoCollect;wait 0.1;click btnVideoCollect;wait 0.1;click btnCollect", data, adResult: "1");
+        Assert.Equal(gold, Gold(data));
     }
 
     [Fact]
@@ -213,6 +217,10 @@ public class GameJobsTests
         Assert.Contains("lblReward=$3.00K", Screens(o, "LevelUpRewardUI").Last());
         string data = NewData();
         Run(FirstRunScript + "click btnCollect;wait 1;click LevelUpRewardUI/btnCollect", data);
+        Assert.Equal(Gold(firstData) + 3000, Gold(data));
+        // A failed video pays no multiple on the collect after it.
+        data = NewData();
+        Run(FirstRunScript + "click btnCollect;wait 1;click LevelUpRewardUI/btnVideoCollect;wait 0.1;click LevelUpRewardUI/btnCollect", data, adResult: "1");
         Assert.Equal(Gold(firstData) + 3000, Gold(data));
     }
 

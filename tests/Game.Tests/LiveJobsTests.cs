@@ -64,6 +64,13 @@ public class LiveJobsTests
         GameTool.GetServetTime();
         Assert.True(Until(() => Math.Abs(GameTool.GetTime() - device()) <= 2), "no fallback to the device clock");
 
+        // An answer that is not a number leaves the device clock in use.
+        Reply = p => (200, "0=soon");
+        GameTool.GetServetTime();
+        string log = "";
+        Assert.True(Until(() => (log += TakeLog()).Contains("FormatException")));
+        Assert.InRange(GameTool.GetTime() - device(), -2, 2);
+
         // The server said one day ahead: GetTime must be a day ahead of the device clock.
         Assert.InRange(served, 86400 - 5, 86400 + 5);
     }
@@ -135,6 +142,12 @@ public class LiveJobsTests
         Assert.Equal("5", Text(view, "lblTime"));
         Click(view, "btnQuit");
         Assert.Equal(2, PlayerInfo.getInstance.GetItemType(ItemType.GameTotal));
+
+        // A later restart counts down again.
+        UI.Open<ReStartUI>();
+        Click(view, "btnReStart");
+        Run(5.05f);
+        Assert.Equal(3, PlayerInfo.getInstance.GetItemType(ItemType.GameTotal));
     }
 
     [Fact]
@@ -159,6 +172,12 @@ public class LiveJobsTests
         Assert.True(Shown(tip));
         Run(0.2f);
         Assert.False(Shown(tip));
+
+        // A tip that ends while a popup is open leaves the popup up.
+        PopupBoxManager.Show(new PopupBoxData { PopupBoxType = PopupBoxType.YesOrNo, isRawIcon = true });
+        PopupBoxManager.ShowTip("Saved");
+        Run(2.1f);
+        Assert.True(Shown(box) && !Shown(tip));
     }
 
     [Fact]
@@ -176,6 +195,14 @@ public class LiveJobsTests
         BuffManager.getInstance.AddBuff(carrier, 1);
         Run(1f);
         Assert.Equal(-4f, carrier.transform.position.x);
+        // A once-type knockback also runs its course, then removes itself.
+        var templates = (Dictionary<int, BuffTemp>)typeof(BuffManager).GetField("dicTemp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(BuffManager.getInstance);
+        templates[3] = new BuffTemp("3,RepelOnce,0,0,,0,0.5,0,2");
+        BuffManager.getInstance.AddBuff(carrier, 3);
+        Run(1f);
+        BuffManager.getInstance.AddBuff(carrier, 3);
+        Run(1f);
+        Assert.Equal(-8f, carrier.transform.position.x);
     }
 
     [Fact]

@@ -19,13 +19,24 @@ public class RuleTests
     [Fact]
     public void BuffTemp_LayoutBothWays()
     {
-        var t = new BuffTemp("2,RepelStrong,0,2,1-3,0.25,0.5,0.1,4");
-        Assert.Equal((2, "RepelStrong", BuffType.Repel, BuffExecuteType.Duration, 0.25f, 0.5f, 0.1f, 4f), (t.tempID, t.buffName, t.buffType, t.buffExecuteType, t.delay, t.duration, t.interval, t.buffValue));
-        Assert.Equal(new[] { 1, 3 }, t.listCoverBuff);
-        Assert.Equal("2,RepelStrong,0,2,1-3,0.25,0.5,0.1,4", t.GetData());
-        t.SetData("5,Slow,5,1,,1,0,2,0.5");
-        Assert.Empty(t.listCoverBuff);
-        Assert.Equal("5,Slow,5,1,,1,0,2,0.5", t.GetData());
+        // Dot decimals, read and written, whatever the device's culture.
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(1.5, "1.5".ToDouble());
+            var t = new BuffTemp("2,RepelStrong,0,2,1-3,0.25,0.5,0.1,4");
+            Assert.Equal((2, "RepelStrong", BuffType.Repel, BuffExecuteType.Duration, 0.25f, 0.5f, 0.1f, 4f), (t.tempID, t.buffName, t.buffType, t.buffExecuteType, t.delay, t.duration, t.interval, t.buffValue));
+            Assert.Equal(new[] { 1, 3 }, t.listCoverBuff);
+            Assert.Equal("2,RepelStrong,0,2,1-3,0.25,0.5,0.1,4", t.GetData());
+            t.SetData("5,Slow,5,1,,1,0,2,0.5");
+            Assert.Empty(t.listCoverBuff);
+            Assert.Equal("5,Slow,5,1,,1,0,2,0.5", t.GetData());
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
@@ -35,6 +46,10 @@ public class RuleTests
         Buffs();
         // A template already on the actor is not added twice: removing the first leaves none.
         var dup = new GameObject("Dup").AddComponent<ActorBuff>();
+        // Buff ids made at once are all different.
+        var ids = new HashSet<long>();
+        for (int i = 0; i < 1000; i++) ids.Add(BuffManager.getInstance.CreateBuffDataId());
+        Assert.Equal(1000, ids.Count);
         var first = new BuffData(dup, 1);
         dup.AddBuff(first);
         dup.AddBuff(new BuffData(dup, 1));
@@ -79,6 +94,8 @@ public class RuleTests
         Assert.Equal(a + 50, b);
         Assert.Equal(b, UI.Open<ReStartUI>().Canvas.sortingOrder);
         Assert.Equal(9999, UI.Open<LoadSceneUI>().Canvas.sortingOrder);
+        // A screen opened under a top-layer view stays beneath it.
+        Assert.Equal(b + 50, UI.Open<SettingUI>().Canvas.sortingOrder);
         UI.Close<LoadSceneUI>();
         Assert.Equal(b + 50, UI.Open<SettingUI>().Canvas.sortingOrder);
     }
@@ -141,6 +158,24 @@ public class RuleTests
         Assert.False(superBack, "the run ended in the forced return");
         Assert.Equal(start, player.Point.position.z, 0.001);
         Assert.DoesNotContain("Exception", TakeLog());
+    }
+
+    [Fact]
+    public void ClippedSection_OneObstacleACell()
+    {
+        Fresh();
+        PlayerPrefsTools.SetData("IsGuideComplete", true);
+        // Distance 150 unlocks half of the 100-200 section.
+        PlayerPrefsTools.SetData("PlayerSkillLevelKeyDistance", 2);
+        Game();
+        GameManager.Instance.ChangeState(GameState.Gameing);
+        Transform parent = MapControl.Instance.ObsParent;
+        Assert.True(Until(() => parent.childCount > 30));
+        var at = new List<Vector3>();
+        foreach (Transform obs in parent) at.Add(obs.localPosition);
+        for (int i = 0; i < at.Count; i++)
+            for (int j = i + 1; j < at.Count; j++)
+                Assert.False(Math.Abs(at[i].x - at[j].x) < 0.5f && Math.Abs(at[i].z - at[j].z) < 0.5f, "two obstacles in one cell at " + at[i]);
     }
 
     [Fact]
