@@ -44,12 +44,12 @@ public class RuleTests
     {
         Fresh();
         Buffs();
-        // A template already on the actor is not added twice: removing the first leaves none.
-        var dup = new GameObject("Dup").AddComponent<ActorBuff>();
         // Buff ids made at once are all different.
         var ids = new HashSet<long>();
         for (int i = 0; i < 1000; i++) ids.Add(BuffManager.getInstance.CreateBuffDataId());
         Assert.Equal(1000, ids.Count);
+        // A template already on the actor is not added twice: removing the first leaves none.
+        var dup = new GameObject("Dup").AddComponent<ActorBuff>();
         var first = new BuffData(dup, 1);
         dup.AddBuff(first);
         dup.AddBuff(new BuffData(dup, 1));
