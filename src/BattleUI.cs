@@ -227,7 +227,7 @@ public class BattleUI : UIBase
             resultGoldTwnScale.OnReset();
             resultGoldTwnScale.PlayForward();
             // 音效
-            SingleBase<SoundManager>.getInstance.PlaySound(SoundName.ResultGetGold);
+            SoundManager.getInstance.PlaySound(SoundName.ResultGetGold);
 
             PoolManager.Spawn<Transform>("Spatter", "Prefab/Effect/", tweenText.transform.position, transform);
 
@@ -247,8 +247,8 @@ public class BattleUI : UIBase
         listPool.Clear();
         resultGoldTwnPos.PlayForward();
         yield return new WaitForSeconds(resultGoldTwnPos.duration + 0.1f);
-        SingleBase<UIManager>.getInstance.Close<BattleUI>();
-        SingleBase<UIManager>.getInstance.Open<GameResultUI>();
+        UIManager.getInstance.Close<BattleUI>();
+        UIManager.getInstance.Open<GameResultUI>();
     }
     private int ListTriggerObsSort(ObsBase a, ObsBase b)
     {

@@ -54,10 +54,10 @@ public class BuffData
     public BuffData(ActorBuff buffCarrier, int tempID)
     {
         // Each buff gets the next id from the manager, so no two share one.
-        id = SingleBase<BuffManager>.getInstance.CreateBuffDataId();
+        id = BuffManager.getInstance.CreateBuffDataId();
         // GetBuffTemp returns null for an unknown id, and InitData then fails reading its
         // interval.
-        buffTemp = SingleBase<BuffManager>.getInstance.GetBuffTemp(tempID);
+        buffTemp = BuffManager.getInstance.GetBuffTemp(tempID);
         this.buffCarrier = buffCarrier;
         
         InitData();
@@ -199,7 +199,7 @@ public class BuffData
     {
         // The carrier and template are cleared after removal; any later trigger of this object
         // would fail on the null template.
-        SingleBase<BuffManager>.getInstance.RemoveBuff(buffCarrier, Id);
+        BuffManager.getInstance.RemoveBuff(buffCarrier, Id);
         buffCarrier = null;
         buffTemp = null;
     }

@@ -7,7 +7,7 @@ public class CheckObsTrigger : MonoBehaviour
 {
     private void OnTriggerStay(Collider other)
     {
-        if (SingletonMono<PlayerControl>.Instance.ActorState == ActorState.Back)
+        if (PlayerControl.Instance.ActorState == ActorState.Back)
         {
             if (other.CompareTag("Obs"))
             {

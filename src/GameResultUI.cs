@@ -62,13 +62,13 @@ btnCollect.gameObject.SetActive(false);
         int addExp = 0;
         // Golden objects multiply their price by GoldenValue; experience is added unmultiplied. An
         // empty list gives 0 gold and 0 exp.
-        for (int i = 0; i < SingletonMono<PlayerControl>.Instance.listTriggerObs.Count; i++)
+        for (int i = 0; i < PlayerControl.Instance.listTriggerObs.Count; i++)
         {
-            temp = SingletonMono<PlayerControl>.Instance.listTriggerObs[i].DataTemp.Price;
-            addExp = SingletonMono<PlayerControl>.Instance.listTriggerObs[i].DataTemp.DataTemp.AddExp;
-            if (SingletonMono<PlayerControl>.Instance.listTriggerObs[i].IsGolden)
+            temp = PlayerControl.Instance.listTriggerObs[i].DataTemp.Price;
+            addExp = PlayerControl.Instance.listTriggerObs[i].DataTemp.DataTemp.AddExp;
+            if (PlayerControl.Instance.listTriggerObs[i].IsGolden)
             {
-                temp *= SingletonMono<PlayerControl>.Instance.listTriggerObs[i].DataTemp.DataTemp.GoldenValue;
+                temp *= PlayerControl.Instance.listTriggerObs[i].DataTemp.DataTemp.GoldenValue;
 
             }
             gold += temp;
@@ -85,7 +85,7 @@ btnCollect.gameObject.SetActive(false);
     {
         SDKManager.LogEvent("resultNO", string.Empty);
         DoReward();
-        SingletonMono<GameManager>.Instance.ShowInsertVideo();
+        GameManager.Instance.ShowInsertVideo();
     }
 
     private void OnBtnVideoCollectClick()
@@ -101,7 +101,7 @@ btnCollect.gameObject.SetActive(false);
         // only after the popup closes.
         PlayerInfo.getInstance.Cost(ItemType.Gold, gold);
         UIManager.getInstance.Close<GameResultUI>();
-        SingletonMono<GameManager>.Instance.ChangeState(GameState.Ready);
+        GameManager.Instance.ChangeState(GameState.Ready);
         EventManager.Call("ShowGoldAnimation", gold);
         UIManager.getInstance.GetView<MainUI>().OnShowAddExpAni(totalExp);
     }

@@ -247,7 +247,7 @@ public static class GameTool
         btn.onClick.AddListener(() =>
         {
             // The click sound plays before the given action runs.
-            SingleBase<SoundManager>.getInstance.PlaySound(SoundName.ButtonClick, false);
+            SoundManager.getInstance.PlaySound(SoundName.ButtonClick, false);
             events();
         });
         return btn;
@@ -322,7 +322,7 @@ public static class GameTool
     {
         if (dicBallRender.ContainsKey(id)) return dicBallRender[id];
 
-        Camera BallRender = PoolManager.Spawn<Camera>("BallRender" + id, "Prefab/Game/BallRender/", Vector3.up * id * 1000, SingleBase<UIManager>.getInstance.UIRoot);
+        Camera BallRender = PoolManager.Spawn<Camera>("BallRender" + id, "Prefab/Game/BallRender/", Vector3.up * id * 1000, UIManager.getInstance.UIRoot);
         dicBallRender[id] = BallRender.targetTexture;
         return BallRender.targetTexture;
     }
@@ -339,7 +339,7 @@ public static class GameTool
         // local space with the UI camera.
         Vector3 pos = Camera.main.WorldToScreenPoint(woldPos);
         Vector2 vec;
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(uiParent, (Vector2)pos, SingleBase<UIManager>.getInstance.UiCamera, out vec);
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(uiParent, (Vector2)pos, UIManager.getInstance.UiCamera, out vec);
         return vec;
     }
 

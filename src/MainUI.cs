@@ -213,7 +213,7 @@ public class MainUI : UIBase {
 
     private void OnBtnStartGameClick()
     {
-        SingletonMono<GameManager>.Instance.ChangeState(GameState.Gameing);
+        GameManager.Instance.ChangeState(GameState.Gameing);
     }
 
     private void OnBtnSkinClick()
@@ -232,7 +232,7 @@ public class MainUI : UIBase {
     private void OnBtnSkipClick()
     {
         SDKManager.LogEvent("skipguide", string.Empty);
-        SingletonMono<GameApp>.Instance.SkipGuideAnimation();
+        GameApp.Instance.SkipGuideAnimation();
     }
     #endregion
 

@@ -197,14 +197,14 @@ public class ObsBase : MonoBehaviour
             // 500.
             value = value * DataTemp.DataTemp.GoldenValue;
 
-            SingleBase<SoundManager>.getInstance.PlaySound(SoundName.GoldenObsBoom);
+            SoundManager.getInstance.PlaySound(SoundName.GoldenObsBoom);
         }
         else
         {
-            SingleBase<SoundManager>.getInstance.PlaySound(SoundName.ObsBoom);
+            SoundManager.getInstance.PlaySound(SoundName.ObsBoom);
         }
 
-        SingleBase<UIManager>.getInstance.GetView<BattleUI>().ShowGoldAnimation(value, this.transform.position);
+        UIManager.getInstance.GetView<BattleUI>().ShowGoldAnimation(value, this.transform.position);
         PoolManager.Spawn<Transform>("FTEM_Explosion_Side01", "Prefab/Effect/", transform.position + Vector3.up * 1);
         // The price label is placed at a fixed height of -70 rather than at the obstacle's height.
         PoolManager.Spawn<ObsPriceItem>("ObsPriceItem", "Prefab/UI/Item/", new Vector3(transform.position.x, -70, transform.position.z)).Show("+$" + GameTool.GoldToString(value), isGolden);

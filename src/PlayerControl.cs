@@ -332,7 +332,7 @@ public class PlayerControl : SingletonMono<PlayerControl>
         {
             PlayerPrefsTools.SetData("IsGuideComplete", true);
             Time.timeScale = 1;
-            SingleBase<UIManager>.getInstance.GetView<BattleUI>().OnGuideActive(false);
+            UIManager.getInstance.GetView<BattleUI>().OnGuideActive(false);
         }
 
         // Uses the mouse position, which Unity also maps to the first touch; the delta is taken
@@ -420,7 +420,7 @@ public class PlayerControl : SingletonMono<PlayerControl>
             // On the first run the game pauses at the far end to show the swipe guide.
             if (!PlayerPrefsTools.GetData<bool>("IsGuideComplete", false))
             {
-                SingleBase<UIManager>.getInstance.GetView<BattleUI>().OnGuideActive(true);
+                UIManager.getInstance.GetView<BattleUI>().OnGuideActive(true);
                 Time.timeScale = 0;
             }
         }
@@ -527,20 +527,20 @@ public class PlayerControl : SingletonMono<PlayerControl>
                 SDKManager.LogEvent("goldtime");
 
                 IsGoldenReward = true;
-                SingleBase<SoundManager>.getInstance.PlaySound(SoundName.ShowTime);
+                SoundManager.getInstance.PlaySound(SoundName.ShowTime);
 
-                SingleBase<UIManager>.getInstance.GetView<BattleUI>().ShowGoldenView();
+                UIManager.getInstance.GetView<BattleUI>().ShowGoldenView();
 
                 MapControl.Instance.LoadGoldenReward(obsBase.DataTemp.DataTemp.ID);
             }
 
             camera.DOShakePosition(0.1f, 0.5f, 10, 90);
-            SingleBase<SoundManager>.getInstance.Vibrate();
+            SoundManager.getInstance.Vibrate();
         }
         else
         {
             camera.DOShakePosition(0.1f, 0.2f, 10, 90);
-            SingleBase<SoundManager>.getInstance.Vibrate();
+            SoundManager.getInstance.Vibrate();
         }
 
         // Handled in this order: reward the obstacle, record it, then let the map react, before

@@ -39,7 +39,7 @@ namespace GardeVan
         {
             get
             {
-                return GetData(SingleBase<PlayerInfo>.getInstance.CurrLevel);
+                return GetData(PlayerInfo.getInstance.CurrLevel);
             }
         }
 
@@ -47,7 +47,7 @@ namespace GardeVan
         {
             get
             {
-                return GetData(SingleBase<PlayerInfo>.getInstance.NextLevel);
+                return GetData(PlayerInfo.getInstance.NextLevel);
             }
         }
     }

@@ -207,7 +207,7 @@ public class PlayerInfo : SingleBase<PlayerInfo>
         }
         else
         {
-            SingleBase<SoundManager>.getInstance.PlaySound(SoundName.LevelUp);
+            SoundManager.getInstance.PlaySound(SoundName.LevelUp);
             PlayerIsLevelUp = true;
         }
 

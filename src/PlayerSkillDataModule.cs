@@ -59,7 +59,7 @@ public class PlayerSkillDataItem
     {
         get
         {
-            return GetData(SingleBase<PlayerInfo>.getInstance.GetPlayerSkillLevel(PlayerSkillType));
+            return GetData(PlayerInfo.getInstance.GetPlayerSkillLevel(PlayerSkillType));
         }
     }
 }

@@ -102,7 +102,7 @@ public class PlayerSkillItem : UIBase
         if (playerSkillDataItem.PlayerSkillType == type)
         {
             RefreshSkillValue();
-            SingleBase<UIManager>.getInstance.GetView<MainUI>().CheckSkillFreeLevelUp();
+            UIManager.getInstance.GetView<MainUI>().CheckSkillFreeLevelUp();
         }
     }
     private void OnItemNumChange(object value)
@@ -155,7 +155,7 @@ public class PlayerSkillItem : UIBase
             isPreFree = false;
             freeTime = 0;
             // 购买了金币免费升级
-            if (SingleBase<UIManager>.getInstance.GetView<MainUI>().IsSkillGoldLevelUp == true)
+            if (UIManager.getInstance.GetView<MainUI>().IsSkillGoldLevelUp == true)
             {
                 // The free state is dropped only when MainUI reports IsSkillGoldLevelUp; otherwise
                 // the button stays FREE.
@@ -176,7 +176,7 @@ public class PlayerSkillItem : UIBase
 
     private void DoReward(bool isVideo)
     {
-        SingleBase<PlayerInfo>.getInstance.LevelUpPlayerSkill(playerSkillDataItem.PlayerSkillType, isVideo);
+        PlayerInfo.getInstance.LevelUpPlayerSkill(playerSkillDataItem.PlayerSkillType, isVideo);
     }
 
     private void RefreshSkillValue()
@@ -202,7 +202,7 @@ public class PlayerSkillItem : UIBase
     /// </summary>
     public void SetFree(bool isFree)
     {
-        int currSkillLevel = SingleBase<PlayerInfo>.getInstance.GetPlayerSkillLevel(PlayerSkillType);
+        int currSkillLevel = PlayerInfo.getInstance.GetPlayerSkillLevel(PlayerSkillType);
         int maxLevel = PlayerInfo.PlayerSkillDataModule.GetData(PlayerSkillType).MaxLevel;
         // At max level the call is ignored, so a maxed skill can never become free.
         if (currSkillLevel >= maxLevel)
@@ -218,7 +218,7 @@ public class PlayerSkillItem : UIBase
     /// </summary>
     private void RefreshLevelUpCost()
     {
-        int currSkillLevel = SingleBase<PlayerInfo>.getInstance.GetPlayerSkillLevel(PlayerSkillType);
+        int currSkillLevel = PlayerInfo.getInstance.GetPlayerSkillLevel(PlayerSkillType);
         int maxLevel = PlayerInfo.PlayerSkillDataModule.GetData(PlayerSkillType).MaxLevel;
         // Max level wins over every other state and also clears isFree, so a free flag cannot
         // outlive the last level.
@@ -239,7 +239,7 @@ public class PlayerSkillItem : UIBase
         else
         {
             lblLevelUpCost.text = "$" + GameTool.GoldToString(playerSkillDataItem.GetCurrData.LevelUpCost);
-            bool isMoneyEnabled = SingleBase<PlayerInfo>.getInstance.GetItemType(ItemType.Gold) >= playerSkillDataItem.GetCurrData.LevelUpCost;
+            bool isMoneyEnabled = PlayerInfo.getInstance.GetItemType(ItemType.Gold) >= playerSkillDataItem.GetCurrData.LevelUpCost;
             btnSkillLevelUp.interactable = isMoneyEnabled;
             SetBgColor(isMoneyEnabled);
         }
@@ -268,7 +268,7 @@ public class PlayerSkillItem : UIBase
     {
         get
         {
-            return SingleBase<PlayerInfo>.getInstance.GetItemType(ItemType.Gold) >= playerSkillDataItem.GetCurrData.LevelUpCost;
+            return PlayerInfo.getInstance.GetItemType(ItemType.Gold) >= playerSkillDataItem.GetCurrData.LevelUpCost;
         }
     }
 
