@@ -18,7 +18,7 @@ public class BattleUI : UIBase
     private Image[] picGoldenSliderArray = new Image[5];
 
     private GameObject objGuide;
-    private GameObject grouoShowTime;
+    private GameObject groupShowTime;
 
     private Text lblResultGold;
     private RectTransform goldAnimation;
@@ -37,7 +37,7 @@ public class BattleUI : UIBase
         lblTotalGold = GetChildElement<Text>("lblTotalGold");
         lblDistance = GetChildElement<Text>("lblDistance");
         objGuide = GetChildElement<Transform>("picGuide").gameObject;
-        grouoShowTime = GetChildElement<Transform>("GroupShowTime").gameObject;
+        groupShowTime = GetChildElement<Transform>("GroupShowTime").gameObject;
         goldAnimation = GetChildElement<RectTransform>("GoldAnimation");
         goldTweenScale = lblTotalGold.GetComponent<TweenScale>();
 
@@ -274,7 +274,7 @@ public class BattleUI : UIBase
     #region 金币动画
     public void ShowGoldenView()
     {
-        grouoShowTime.SetActive(PlayerControl.Instance.IsGoldenReward);
+        groupShowTime.SetActive(PlayerControl.Instance.IsGoldenReward);
     }
     #region
     private int goldIndex = 0;
@@ -298,7 +298,7 @@ public class BattleUI : UIBase
             goldCount = 1;
         }
         GoldPrice = gold / goldCount;
-        Vector2 ceterPos = GameTool.WorldToUI(pos, goldAnimation);
+        Vector2 centerPos = GameTool.WorldToUI(pos, goldAnimation);
         for (int i = 0; i < goldCount; i++)
         {
             Image goldDes;
@@ -318,7 +318,7 @@ public class BattleUI : UIBase
                 goldDes.gameObject.AddComponent<GoldAnimation>();
                 goldDes.gameObject.layer = 5;
             }
-            goldDes.rectTransform.anchoredPosition = ceterPos;
+            goldDes.rectTransform.anchoredPosition = centerPos;
             GoldAnimation goldAni = goldDes.GetComponent<GoldAnimation>();
             goldAni.MoveXMin = 400;
             goldAni.MoveXMax = 500;

@@ -55,9 +55,9 @@ public class DownloadGameConfig : SingleBase<DownloadGameConfig>
                         GameConfig.FreeLevelUpCd =data.FreeLevelUpCd;
                         // InsertConfig is read as triples of two key ints and one value. A length
                         // of 7 gives 2 entries and the extra element is ignored.
-                        int num = data.InsertConfig.Length / 3;
+                        int entryCount = data.InsertConfig.Length / 3;
                         GameConfig.DicInsertVideoConfig.Clear();
-                        for (int i = 0; i < num; i++)
+                        for (int i = 0; i < entryCount; i++)
                         {
                             // The keys are new arrays, so lookups by a separately built array of
                             // equal contents will not match them.

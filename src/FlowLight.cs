@@ -10,21 +10,21 @@ public class FlowLight : MonoBehaviour {
     float startX;
     float endX;
 
-    RectTransform t;
-    RectTransform P;
+    RectTransform rect;
+    RectTransform parentRect;
 
     bool isMove;
     float nowTime;
     float nowDelayTime;
     void Start () {
-        t = GetComponent<RectTransform>();
-        P = transform.parent.GetComponent<RectTransform>();
+        rect = GetComponent<RectTransform>();
+        parentRect = transform.parent.GetComponent<RectTransform>();
 
         // The start point is half the parent's width plus half this element's width to the left,
         // and the end point is the same distance to the right.
-        startX = t.anchoredPosition.x- t.sizeDelta.x * 0.5f- P.sizeDelta.x * 0.5f;
-        endX = t.anchoredPosition.x + t.sizeDelta.x * 0.5f + P.sizeDelta.x * 0.5f;
-        t.anchoredPosition = new Vector2(startX, t.anchoredPosition.y);
+        startX = rect.anchoredPosition.x- rect.sizeDelta.x * 0.5f- parentRect.sizeDelta.x * 0.5f;
+        endX = rect.anchoredPosition.x + rect.sizeDelta.x * 0.5f + parentRect.sizeDelta.x * 0.5f;
+        rect.anchoredPosition = new Vector2(startX, rect.anchoredPosition.y);
         isMove = true;
     }
 	
@@ -36,7 +36,7 @@ public class FlowLight : MonoBehaviour {
             // speed of 0.5 gives a 2-second sweep.
             nowTime += speed * Time.deltaTime;
             var currX = Mathf.Lerp(startX, endX, nowTime);
-            t.anchoredPosition = new Vector2(currX, t.anchoredPosition.y);
+            rect.anchoredPosition = new Vector2(currX, rect.anchoredPosition.y);
             // The sweep ends once the fraction reaches 1, as Lerp's result there may fall just
             // short of endX. After that, delay seconds pass before the next sweep starts.
             if(nowTime >= 1)

@@ -37,7 +37,7 @@ public class GameApp : SingletonMono<GameApp>
         BuffManager.getInstance.ReadBuffTemp(loadSceneUI.SetProgress);
 
         DownloadGameConfig.getInstance.DownloadConfig();
-        GameTool.GetServetTime();
+        GameTool.GetServerTime();
     }
 
     private void OnLoadComplete()

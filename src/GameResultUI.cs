@@ -58,20 +58,20 @@ btnCollect.gameObject.SetActive(false);
     {
         gold = 0;
         totalExp = 0;
-        double temp = 0;
+        double price = 0;
         int addExp = 0;
         // Golden objects multiply their price by GoldenValue; experience is added unmultiplied. An
         // empty list gives 0 gold and 0 exp.
         for (int i = 0; i < PlayerControl.Instance.listTriggerObs.Count; i++)
         {
-            temp = PlayerControl.Instance.listTriggerObs[i].DataTemp.Price;
+            price = PlayerControl.Instance.listTriggerObs[i].DataTemp.Price;
             addExp = PlayerControl.Instance.listTriggerObs[i].DataTemp.DataTemp.AddExp;
             if (PlayerControl.Instance.listTriggerObs[i].IsGolden)
             {
-                temp *= PlayerControl.Instance.listTriggerObs[i].DataTemp.DataTemp.GoldenValue;
+                price *= PlayerControl.Instance.listTriggerObs[i].DataTemp.DataTemp.GoldenValue;
 
             }
-            gold += temp;
+            gold += price;
             totalExp += addExp;
         }
         lblGold.text = "$" + GameTool.GoldToString(gold);

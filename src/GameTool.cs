@@ -89,7 +89,7 @@ public static class GameTool
     }
 
 
-    public static string ToLangeuage(this int languageID)
+    public static string ToLanguage(this int languageID)
     {
         return string.Empty;
     }
@@ -162,7 +162,7 @@ public static class GameTool
 
     #region 游戏时间
     private static System.DateTime ServerTime;
-    private static double GameTimerScend = 0;
+    private static double DownloadGameTime = 0;
 
     private static bool IsServerTimeDownload = false;
 
@@ -179,7 +179,7 @@ public static class GameTool
         {
             // 621355968000000000 is the tick count at 1970-01-01, and 10000000 ticks make one
             // second. Adds the GameApp.GameTime elapsed since the download to the downloaded time.
-            localtime = (ServerTime.AddSeconds(GameApp.GameTime - GameTimerScend).Ticks - 621355968000000000) / 10000000;
+            localtime = (ServerTime.AddSeconds(GameApp.GameTime - DownloadGameTime).Ticks - 621355968000000000) / 10000000;
         }
         else
         {
@@ -196,14 +196,14 @@ public static class GameTool
     /// <summary>
     /// Starts the download as a task. GetTime uses the device clock until it completes.
     /// </summary>
-    public static void GetServetTime()
+    public static void GetServerTime()
     {
-        TaskManager.CreateTask(GetSeverTime()).Start();
+        TaskManager.CreateTask(YieldServerTime()).Start();
     }
 
 
     //获得服务器时间
-    static IEnumerator GetSeverTime()
+    static IEnumerator YieldServerTime()
     {
         string url = "https://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1";
         using (WWW www = new WWW(url))
@@ -220,15 +220,13 @@ public static class GameTool
 
             // Drops the first two characters and reads the rest as milliseconds since 1970.
             string timestr = www.text.Substring(2); //返回服务器时间
-            System.DateTime converted = System.DateTime.MinValue;
-            converted = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1)).AddMilliseconds(System.Convert.ToDouble(timestr));
             // Local time, as the device clock that GetTime falls back to.
-            ServerTime = converted;
+            ServerTime = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1)).AddMilliseconds(System.Convert.ToDouble(timestr));
             // Set only once the answer has been read, so an unreadable one leaves the device clock.
             IsServerTimeDownload = true;
 
             // Records the game time at download, so GetTime can add only what has passed since.
-            GameTimerScend = GameApp.GameTime;
+            DownloadGameTime = GameApp.GameTime;
             GameApp.SetVersionTime(ServerTime);
         }
     }
@@ -298,15 +296,15 @@ public static class GameTool
     /// <param name="tran"></param>
     /// <param name="groupId"></param>
     /// <returns></returns>
-    public static T GetTweenByGroup<T>(this Transform t, int groupId) where T : Tween.TweenBase
+    public static T GetTweenByGroup<T>(this Transform tran, int groupId) where T : Tween.TweenBase
     {
         // Only looks on this transform, not its children, and returns the first match or null.
-        T[] tran = t.GetComponents<T>();
-        for (int i = 0; i < tran.Length; i++)
+        T[] tweens = tran.GetComponents<T>();
+        for (int i = 0; i < tweens.Length; i++)
         {
-            if (tran[i].TriggerGroup == groupId)
+            if (tweens[i].TriggerGroup == groupId)
             {
-                return tran[i];
+                return tweens[i];
             }
         }
         return null;
@@ -322,24 +320,24 @@ public static class GameTool
     {
         if (dicBallRender.ContainsKey(id)) return dicBallRender[id];
 
-        Camera BallRender = PoolManager.Spawn<Camera>("BallRender" + id, "Prefab/Game/BallRender/", Vector3.up * id * 1000, UIManager.getInstance.UIRoot);
-        dicBallRender[id] = BallRender.targetTexture;
-        return BallRender.targetTexture;
+        Camera ballRender = PoolManager.Spawn<Camera>("BallRender" + id, "Prefab/Game/BallRender/", Vector3.up * id * 1000, UIManager.getInstance.UIRoot);
+        dicBallRender[id] = ballRender.targetTexture;
+        return ballRender.targetTexture;
     }
 
     /// <summary>
     /// 对象世界坐标转UI坐标转换
     /// </summary>
-    /// <param name="woldPos"></param>
+    /// <param name="worldPos"></param>
     /// <param name="uiParent"></param>
     /// <returns></returns>
-    public static Vector2 WorldToUI(this Vector3 woldPos, RectTransform uiParent)
+    public static Vector2 WorldToUI(this Vector3 worldPos, RectTransform uiParent)
     {
         // Converts world to screen with the main camera, then converts screen into uiParent's
         // local space with the UI camera.
-        Vector3 pos = Camera.main.WorldToScreenPoint(woldPos);
+        Vector3 pos = Camera.main.WorldToScreenPoint(worldPos);
         Vector2 vec;
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(uiParent, (Vector2)pos, UIManager.getInstance.UiCamera, out vec);
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(uiParent, pos, UIManager.getInstance.UiCamera, out vec);
         return vec;
     }
 
@@ -353,11 +351,11 @@ public static class GameTool
         byte br = byte.Parse(hex.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
         byte bg = byte.Parse(hex.Substring(2, 2), System.Globalization.NumberStyles.HexNumber);
         byte bb = byte.Parse(hex.Substring(4, 2), System.Globalization.NumberStyles.HexNumber);
-        byte cc = byte.Parse(hex.Substring(6, 2), System.Globalization.NumberStyles.HexNumber);
+        byte ba = byte.Parse(hex.Substring(6, 2), System.Globalization.NumberStyles.HexNumber);
         float r = br / 255f;
         float g = bg / 255f;
         float b = bb / 255f;
-        float a = cc / 255f;
+        float a = ba / 255f;
         return new Color(r, g, b, a);
     }
 

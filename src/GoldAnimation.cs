@@ -47,7 +47,7 @@ public class GoldAnimation : MonoBehaviour
     /// <summary>
     /// 飞行目标位置
     /// </summary>
-    Vector3 flyTraget;
+    Vector3 flyTarget;
     /// <summary>
     /// 结束后的回调
     /// </summary>
@@ -105,10 +105,10 @@ public class GoldAnimation : MonoBehaviour
     /// <summary>
     /// Resets all per-run state, so the same object can be started again.
     /// </summary>
-    public void StartMove(Vector3 flyTraget, Action<GameObject> completeAction = null)
+    public void StartMove(Vector3 flyTarget, Action<GameObject> completeAction = null)
     {
         this.completeAction = completeAction;
-        this.flyTraget = flyTraget;
+        this.flyTarget = flyTarget;
         _homePos = transform.localPosition;
         jumpDuration_ = jumpDuration;
         height_ = height;
@@ -203,7 +203,7 @@ public class GoldAnimation : MonoBehaviour
     {
         yield return new WaitForSeconds(delayFly);
         // The target is a world position, while the bouncing above moves localPosition.
-        transform.DOMove(flyTraget, flyDuration).OnComplete(() =>
+        transform.DOMove(flyTarget, flyDuration).OnComplete(() =>
         {
             if (completeAction != null)
                 completeAction(gameObject);

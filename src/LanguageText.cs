@@ -30,6 +30,6 @@ public class LanguageText : MonoBehaviour {
     private void OnEnable()
     {
         if (languageId > 0 && LblText != null)
-            LblText.text = languageId.ToLangeuage();
+            LblText.text = languageId.ToLanguage();
     }
 }

@@ -41,28 +41,28 @@ public class LorbetraSdkUtil : MonoBehaviour
     /// </summary>
     public void OnAdCallback(string positionAdResult){
         string[] results=positionAdResult.Split('|');
-        string adPosionName=results[0];
+        string adPositionName=results[0];
         string resultCode=results.Length>1?results[1]:"0";
-        if(callbackMap.ContainsKey(adPosionName))
+        if(callbackMap.ContainsKey(adPositionName))
         {
-            if(callbackMap[adPosionName]!=null)
+            if(callbackMap[adPositionName]!=null)
             {
-               callbackMap[adPosionName](resultCode=="0");
+               callbackMap[adPositionName](resultCode=="0");
             }
         }
     }
 
-    //广告类型(adPostionName来自位置管理表)
-    public void CreateAd(string adPostionName, Action<bool> callback=null)
+    //广告类型(adPositionName来自位置管理表)
+    public void CreateAd(string adPositionName, Action<bool> callback=null)
     {
         // Only one callback is kept per position. A second request for the same position replaces
         // the earlier callback.
-        callbackMap[adPostionName]=callback;
+        callbackMap[adPositionName]=callback;
         try{
             using (AndroidJavaClass jo = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
             {
                 AndroidJavaObject currentActivity = jo.GetStatic<AndroidJavaObject>("currentActivity");
-                currentActivity.Call("unityShowAd", new System.Object[]{adPostionName, CALLBACK_OBJ, "OnAdCallback"});
+                currentActivity.Call("unityShowAd", new System.Object[]{adPositionName, CALLBACK_OBJ, "OnAdCallback"});
             }
         }
         catch (Exception e)
@@ -76,8 +76,8 @@ public class LorbetraSdkUtil : MonoBehaviour
         }
     }
 
-    //广告类型(adPostionName来自位置管理表)
-    public bool IsEnabledAd(string adPostionName)
+    //广告类型(adPositionName来自位置管理表)
+    public bool IsEnabledAd(string adPositionName)
     {
         // Returns false whenever the native call throws, for example when the Java activity is not
         // available.
@@ -87,7 +87,7 @@ public class LorbetraSdkUtil : MonoBehaviour
             using (AndroidJavaClass jo = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
             {
                 AndroidJavaObject currentActivity = jo.GetStatic<AndroidJavaObject>("currentActivity");  
-                result = currentActivity.Call<bool>("unityIsEnabledAd",adPostionName);
+                result = currentActivity.Call<bool>("unityIsEnabledAd",adPositionName);
             }
         }
         catch (Exception e)

@@ -30,7 +30,7 @@ public class MainUI : UIBase {
     Transform groupDiamond;
     Button btnSkin;
 
-    Image picLevelSliderVlaue;
+    Image picLevelSliderValue;
     Text lblPlayerCurrLevel;
     Text lblPlayerNextLevel;
     Transform goldAnimation;
@@ -64,7 +64,7 @@ public class MainUI : UIBase {
         lblGoldValue = GameTool.FindObj<Text>(groupGold, "lblValue");
         lblDiamondValue = GameTool.FindObj<Text>(groupDiamond, "lblValue");
         twnGoldScale = GameTool.FindObj<TweenScale>(groupGold, "picIcon");
-        picLevelSliderVlaue = GetChildElement<Image>("picLevelSliderValue");
+        picLevelSliderValue = GetChildElement<Image>("picLevelSliderValue");
         lblPlayerCurrLevel = GetChildElement<Text>("lblNowLevel");
         lblPlayerNextLevel = GetChildElement<Text>("lblNextLevel");
         picFinger = GetChildElement<TweenPosition>("picFinger");
@@ -359,7 +359,7 @@ public class MainUI : UIBase {
             if (PlayerInfo.PlayerDataModule.GetCurrData.IsMaxLevel)
             {
                 float p = (float)((PlayerInfo.getInstance.CurrExp + addExp) / PlayerInfo.PlayerDataModule.GetCurrData.DataTemp.Exp);
-                picLevelSliderVlaue.DOFillAmount(p, 1f);
+                picLevelSliderValue.DOFillAmount(p, 1f);
             }
             else
             {
@@ -372,7 +372,7 @@ public class MainUI : UIBase {
                     float per = (float)(allExp / addExp);//当前升级的经验比率
                     //当前升级的经验比率 乘0.5 计算出升级的时间值
                     float timeValue = 0.5f * per;
-                    picLevelSliderVlaue.DOFillAmount(1, timeValue).OnComplete(() =>
+                    picLevelSliderValue.DOFillAmount(1, timeValue).OnComplete(() =>
                     {
                         OnPlayerLevelUp(addExp - allExp, (0.5f - timeValue), addExp);
                     });
@@ -382,7 +382,7 @@ public class MainUI : UIBase {
                 else
                 {
                     float p2 = (float)(PlayerInfo.getInstance.CurrExp + addExp) / PlayerInfo.PlayerDataModule.GetCurrData.DataTemp.Exp;
-                    picLevelSliderVlaue.DOFillAmount(p2, 0.5f).OnComplete(()=>
+                    picLevelSliderValue.DOFillAmount(p2, 0.5f).OnComplete(()=>
                     {
                         // Experience is committed only after the tween ends, so the bar reads the
                         // pre-gain value meanwhile.
@@ -393,7 +393,7 @@ public class MainUI : UIBase {
         }
         else
         {
-            picLevelSliderVlaue.fillAmount = PlayerInfo.getInstance.ExpValue;
+            picLevelSliderValue.fillAmount = PlayerInfo.getInstance.ExpValue;
             lblPlayerCurrLevel.text = PlayerInfo.getInstance.CurrLevel.ToString();
             lblPlayerNextLevel.text = PlayerInfo.getInstance.NextLevel.ToString();
         }
@@ -410,8 +410,8 @@ public class MainUI : UIBase {
         // Leftover exp is measured against the next level's requirement; the full addExp is
         // committed afterwards.
         float p = (float)addExp / PlayerInfo.PlayerDataModule.GetNextData.DataTemp.Exp;
-        picLevelSliderVlaue.fillAmount = 0;
-        picLevelSliderVlaue.DOFillAmount(p, timeValue).OnComplete(()=>
+        picLevelSliderValue.fillAmount = 0;
+        picLevelSliderValue.DOFillAmount(p, timeValue).OnComplete(()=>
         {
             AddExp(allAddExp);//add玩家经验
         });
@@ -453,35 +453,35 @@ public class MainUI : UIBase {
         {
             // Later items win: the hint points at the last gold-upgradable skill, else the last
             // otherwise upgradable one.
-            int count = -1;
+            int skillIndex = -1;
             for (int i = 0; i < playerSkillItemArray.Length; i++)
             {
                 if (playerSkillItemArray[i].IsCanGoldLevelUp)
                 {
-                    count = i;
+                    skillIndex = i;
                 }
             }
 
-            if (count == -1)
+            if (skillIndex == -1)
             {
                 for (int i = 0; i < playerSkillItemArray.Length; i++)
                 {
                     if (playerSkillItemArray[i].IsCanLevelUp)
                     {
-                        count = i;
+                        skillIndex = i;
                     }
                 }
             }
 
-            if (count == -1)
+            if (skillIndex == -1)
             {
                 flag = false;
             }
-            else if (fingerPointIndex != count)
+            else if (fingerPointIndex != skillIndex)
             {
-                fingerPointIndex = count;
-                picFinger.from = dicFigherPos[count];
-                picFinger.to = new Vector3(dicFigherPos[count].x, dicFigherPos[count].y + 100, 0);
+                fingerPointIndex = skillIndex;
+                picFinger.from = dicFingerPos[skillIndex];
+                picFinger.to = new Vector3(dicFingerPos[skillIndex].x, dicFingerPos[skillIndex].y + 100, 0);
                 picFinger.OnReset();
                 picFinger.PlayForward();
             }
@@ -492,7 +492,7 @@ public class MainUI : UIBase {
     /// <summary>
     /// Finger positions per skill slot index; the hint bobs 100 units upward from these.
     /// </summary>
-    Dictionary<int, Vector3> dicFigherPos = new Dictionary<int, Vector3>()
+    Dictionary<int, Vector3> dicFingerPos = new Dictionary<int, Vector3>()
     {
         { 0,new Vector3(-296,400,0) },
         { 1,new Vector3(19,400,0) },

@@ -141,12 +141,12 @@ public class MapControl : SingletonMono<MapControl>
     /// </summary>
     private void CheckSceneScroll()
     {        
-        float ofsetZ = 0;
+        float offsetZ = 0;
         var playerState = PlayerControl.Instance.ActorState;
         switch (playerState)
         {
             case ActorState.Run:
-                ofsetZ = PlayerControl.Instance.ActorRunSpeed * Time.deltaTime * -1;
+                offsetZ = PlayerControl.Instance.ActorRunSpeed * Time.deltaTime * -1;
                 break;
             default:
                 return;
@@ -154,7 +154,7 @@ public class MapControl : SingletonMono<MapControl>
 
         for (int i = 0; i < MapArray.Length; i++)
         {
-            MapArray[i].Move(ofsetZ);
+            MapArray[i].Move(offsetZ);
         }
     }
 
@@ -162,10 +162,10 @@ public class MapControl : SingletonMono<MapControl>
     /// The distance is taken as an absolute value, so it is the same on either side of the chosen
     /// end point.
     /// </summary>
-    private float GetPlayerByMapDistance(MapItem map,bool isFoward)
+    private float GetPlayerByMapDistance(MapItem map,bool isForward)
     {
         float distance = 0;
-        if (isFoward)
+        if (isForward)
         {
             distance = Mathf.Abs(PlayerPoint.position.z - map.EndPoint.position.z);
         }
@@ -226,11 +226,11 @@ public class MapControl : SingletonMono<MapControl>
             dicRange.Clear();
         }
         maxDistance = PlayerInfo.MaxDistance;
-        List<MapDataItem> dtaArray = DataModuleManger.GetDataModule<MapDataModulle>().GetDataArray(maxDistance);
+        List<MapDataItem> mapDataArray = DataModuleManger.GetDataModule<MapDataModulle>().GetDataArray(maxDistance);
         List<ObsDataItem> obsArray = null;
-        for (int i = 0; i < dtaArray.Count; i++)
+        for (int i = 0; i < mapDataArray.Count; i++)
         {
-            MapDataItem data = dtaArray[i];
+            MapDataItem data = mapDataArray[i];
             // The int Random.Range excludes its upper bound, so golden falls within
             // [GoldenTotalRange[0], GoldenTotalRange[1] - 1] and is then capped at Density.
             int golden = UnityEngine.Random.Range(data.GoldenTotalRange[0], data.GoldenTotalRange[1]);

@@ -30,10 +30,8 @@ btnCollect = GetChildElement<Button>("btnCollect").SetBtnFunc(OnBtnCollectClick)
 
     public void Refresh(double offlineTime)
     {
-        
-        double padata = PlayerInfo.OffLineReward;
         // PlayerInfo.OffLineReward is applied per 60 time units, e.g. 600 with rate 10 gives 100.
-        rewardGold = offlineTime * padata / 60;
+        rewardGold = offlineTime * PlayerInfo.OffLineReward / 60;
         lblOffLineValue.text = "+$" + GameTool.GoldToString(rewardGold);
 
         multiple = Random.Range(2, 8);

@@ -337,21 +337,21 @@ public class PlayerControl : SingletonMono<PlayerControl>
 
         // Uses the mouse position, which Unity also maps to the first touch; the delta is taken
         // per frame from the last sample, not from the start.
-        float Xpos = Input.mousePosition.x - lastTouchPos.x;
+        float deltaX = Input.mousePosition.x - lastTouchPos.x;
 
         // For example a 50-pixel swipe with TouchOffset 0.1 moves the ball 5 units, then it is
         // clamped to the map's X range.
-        float tempX = Xpos * TouchOffset + BallPoint.localPosition.x;
+        float newX = deltaX * TouchOffset + BallPoint.localPosition.x;
 
-        if (tempX > MapControl.Instance.MaxXRange.localPosition.x)
+        if (newX > MapControl.Instance.MaxXRange.localPosition.x)
         {
-            tempX = MapControl.Instance.MaxXRange.localPosition.x;
+            newX = MapControl.Instance.MaxXRange.localPosition.x;
         }
-        else if (tempX < MapControl.Instance.MinXRange.localPosition.x)
+        else if (newX < MapControl.Instance.MinXRange.localPosition.x)
         {
-            tempX = MapControl.Instance.MinXRange.localPosition.x;
+            newX = MapControl.Instance.MinXRange.localPosition.x;
         }
-        BallPoint.localPosition = new Vector3(tempX, BallPoint.localPosition.y, BallPoint.localPosition.z);
+        BallPoint.localPosition = new Vector3(newX, BallPoint.localPosition.y, BallPoint.localPosition.z);
 
         lastTouchPos = Input.mousePosition;
     }

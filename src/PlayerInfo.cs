@@ -69,8 +69,7 @@ public class PlayerInfo : SingleBase<PlayerInfo>
         {
             int maxExp = PlayerDataModule.GetCurrData.DataTemp.Exp;
             // Fraction of the current level's requirement, e.g. 30 of 120 gives 0.25.
-            float value = (float)CurrExp / maxExp;
-            return value;
+            return (float)CurrExp / maxExp;
         }
     }
 
@@ -106,7 +105,7 @@ public class PlayerInfo : SingleBase<PlayerInfo>
         {
             return;
         }
-        PlayerSkillDataItem clsValue = PlayerSkillDataModule.GetData(skillType);
+        PlayerSkillDataItem skillData = PlayerSkillDataModule.GetData(skillType);
         if (isVideo)
         {
             dicPlayerSkillLevel[skillType]++;
@@ -117,11 +116,11 @@ public class PlayerInfo : SingleBase<PlayerInfo>
         {
             // Cost is read at the current level before the increment; the level rises first and
             // then gold is deducted, as a negative amount through Cost.
-            if (GetItemType(ItemType.Gold, 0) >= clsValue.GetData(level).LevelUpCost)
+            if (GetItemType(ItemType.Gold, 0) >= skillData.GetData(level).LevelUpCost)
             {
                 dicPlayerSkillLevel[skillType]++;
                 SetPlayerSkillLevel(skillType, dicPlayerSkillLevel[skillType]);
-                Cost(ItemType.Gold, -clsValue.GetData(level).LevelUpCost);
+                Cost(ItemType.Gold, -skillData.GetData(level).LevelUpCost);
                 EventManager.Call("PlayerSkillLevelUp", skillType);
             }
         }
@@ -249,8 +248,7 @@ public class PlayerInfo : SingleBase<PlayerInfo>
         else
         {
             // Non-reset calls add the amount, so costs are passed in as negatives.
-            var intvalue = GetItemType(type);
-            SetItemType(type, intvalue + value);
+            SetItemType(type, GetItemType(type) + value);
 
             if (type == ItemType.Exp)
             {
@@ -337,9 +335,9 @@ public class PlayerInfo : SingleBase<PlayerInfo>
 
     public static void OnEquipSkinChange(object v)
     {
-        SkinDataItem clsValue = DataModuleManger.GetDataModule<SkinDataModule>().EquipSkin;
+        SkinDataItem equipSkin = DataModuleManger.GetDataModule<SkinDataModule>().EquipSkin;
 
-        foreach (var item in clsValue.dicSkillbuff)
+        foreach (var item in equipSkin.dicSkillbuff)
         {
             // Only keys present on the equipped skin are overwritten; a buff the new skin lacks
             // keeps the old skin's value.

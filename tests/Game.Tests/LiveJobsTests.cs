@@ -56,17 +56,17 @@ public class LiveJobsTests
         Func<long> device = () => (DateTime.Now.Ticks - 621355968000000000) / 10000000;
         long ahead = DateTimeOffset.UtcNow.AddDays(1).ToUnixTimeMilliseconds();
         Reply = p => p.StartsWith("/cgi-bin/gts/time5a.pr") ? (200, "0=" + ahead) : (404, "");
-        GameTool.GetServetTime();
+        GameTool.GetServerTime();
         Assert.True(Until(() => Math.Abs(GameTool.GetTime() - device()) > 3600), "server time not used");
         long served = GameTool.GetTime() - device();
 
         Reply = p => (500, "");
-        GameTool.GetServetTime();
+        GameTool.GetServerTime();
         Assert.True(Until(() => Math.Abs(GameTool.GetTime() - device()) <= 2), "no fallback to the device clock");
 
         // An answer that is not a number leaves the device clock in use.
         Reply = p => (200, "0=soon");
-        GameTool.GetServetTime();
+        GameTool.GetServerTime();
         string log = "";
         Assert.True(Until(() => (log += TakeLog()).Contains("FormatException")));
         Assert.InRange(GameTool.GetTime() - device(), -2, 2);
@@ -360,7 +360,7 @@ public class LiveJobsTests
         label.AddComponent<Text>().text = "hello";
         label.AddComponent<LanguageText>().languageId = 7;
         label.SetActive(true);
-        Assert.Equal(7.ToLangeuage(), label.GetComponent<Text>().text);
+        Assert.Equal(7.ToLanguage(), label.GetComponent<Text>().text);
 
         // PageView shows one page and tells which.
         var pager = new GameObject("PageView").AddComponent<PageView>();
