@@ -194,7 +194,7 @@ public class BattleUI : UIBase
             Text tweenText = PoolManager.Spawn<Text>("TweenText", "Prefab/UI/Item/", Vector3.zero, this.transform);
             tweenText.transform.localPosition = Vector3.zero;
             price = PlayerControl.Instance.listTriggerObs[i].DataTemp.Price;
-            if (PlayerControl.Instance.listTriggerObs[i].IsGolden == true)
+            if (PlayerControl.Instance.listTriggerObs[i].IsGolden)
             {
                 price *= PlayerControl.Instance.listTriggerObs[i].DataTemp.DataTemp.GoldenValue;
             }

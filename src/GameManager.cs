@@ -188,7 +188,7 @@ public class GameManager : SingletonMono<GameManager>
     /// <returns></returns>
     private IEnumerator YieldCheckFingerGuide()
     {
-        yield return new WaitForSeconds((float)GameConfig.CheckFingerGuideTime);
+        yield return new WaitForSeconds(GameConfig.CheckFingerGuideTime);
         StartCheckFingerGuide();
     }
 

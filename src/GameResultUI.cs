@@ -26,7 +26,7 @@ public class GameResultUI : UIBase {
         btnVideoCollect = GetChildElement<Button>("btnVideoCollect").SetBtnFunc(OnBtnVideoCollectClick);
         lblMultiple = GetChildElement<Text>("lblMultiple");
         objTitle = GetChildElement<Transform>("TitleBg").gameObject;
-btnOK = GetChildElement<Button>("btnOK").SetBtnFunc(OnBtnCollectClick);
+        btnOK = GetChildElement<Button>("btnOK").SetBtnFunc(OnBtnCollectClick);
     }
 
     protected override void Open()
@@ -36,7 +36,7 @@ btnOK = GetChildElement<Button>("btnOK").SetBtnFunc(OnBtnCollectClick);
         // With ads enabled the plain OK button is hidden and the video button shows at once; the
         // free collect button only appears after the delay in YieldOpen.
         btnOK.gameObject.SetActive(!SDKManager.IsEnabledAd(ADTrigger.GameResult));
-btnCollect.gameObject.SetActive(false);
+        btnCollect.gameObject.SetActive(false);
         btnVideoCollect.gameObject.SetActive(SDKManager.IsEnabledAd(ADTrigger.GameResult));
         objTitle.SetActive(false);
         Refresh();

@@ -177,14 +177,13 @@ public static class GameTool
 
         if (IsServerTimeDownload)
         {
-            // 621355968000000000 is the tick count at 1970-01-01, and 10000000 ticks make one
-            // second. Adds the GameApp.GameTime elapsed since the download to the downloaded time.
-            localtime = (ServerTime.AddSeconds(GameApp.GameTime - DownloadGameTime).Ticks - 621355968000000000) / 10000000;
+            // Adds the GameApp.GameTime elapsed since the download to the downloaded time.
+            localtime = (ServerTime.AddSeconds(GameApp.GameTime - DownloadGameTime).Ticks - System.DateTime.UnixEpoch.Ticks) / System.TimeSpan.TicksPerSecond;
         }
         else
         {
             // Before a successful download, this uses the device's local clock.
-            localtime = (System.DateTime.Now.Ticks - 621355968000000000) / 10000000;
+            localtime = (System.DateTime.Now.Ticks - System.DateTime.UnixEpoch.Ticks) / System.TimeSpan.TicksPerSecond;
         }
 
         return localtime;

@@ -19,7 +19,7 @@ public class LevelUpRewardUI : UIBase {
         btnVideo = GetChildElement<Button>("btnVideoCollect").SetBtnFunc(OnBtnVideoClick);
         btnCollect = GetChildElement<Button>("btnCollect").SetBtnFunc(OnBtnCollectClick);
         lblMultiple = GetChildElement<Text>("lblMultiple");
-btnOK = GetChildElement<Button>("btnOK").SetBtnFunc(OnBtnCollectClick);
+        btnOK = GetChildElement<Button>("btnOK").SetBtnFunc(OnBtnCollectClick);
     }
 
     protected override void Open()
@@ -28,8 +28,8 @@ btnOK = GetChildElement<Button>("btnOK").SetBtnFunc(OnBtnCollectClick);
 
         btnOK.gameObject.SetActive(!SDKManager.IsEnabledAd(ADTrigger.PlayerLevelUp));
         
-// Collect and video buttons share one condition; without ads only OK shows.
-btnCollect.gameObject.SetActive(SDKManager.IsEnabledAd(ADTrigger.PlayerLevelUp));
+        // Collect and video buttons share one condition; without ads only OK shows.
+        btnCollect.gameObject.SetActive(SDKManager.IsEnabledAd(ADTrigger.PlayerLevelUp));
         btnVideo.gameObject.SetActive(SDKManager.IsEnabledAd(ADTrigger.PlayerLevelUp));
 
         // Upper bound is exclusive, so the multiplier is 1 to 7; 1 makes the video pay the same as

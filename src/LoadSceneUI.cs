@@ -104,10 +104,9 @@ public class LoadSceneUI : UIBase {
 
     private void RefreshProgress(float p)
     {
-        float showPer = p;
-        picSlider.fillAmount = showPer;
+        picSlider.fillAmount = p;
         // Percentage is truncated, so 0.999 shows 99%.
-        lblSlider.text = string.Format("({0}%)", (int)(showPer * 100));
+        lblSlider.text = string.Format("({0}%)", (int)(p * 100));
     }
 
     protected override void Close()

@@ -17,7 +17,7 @@ public class OffLineUI : UIBase {
     {
         base.InitView();
         lblOffLineValue = GetChildElement<Text>("lblOffLineValue");
-btnCollect = GetChildElement<Button>("btnCollect").SetBtnFunc(OnBtnCollectClick);
+        btnCollect = GetChildElement<Button>("btnCollect").SetBtnFunc(OnBtnCollectClick);
         btnVideo = GetChildElement<Button>("btnVideo").SetBtnFunc(OnBtnVideoClick);
         lblMultiple = GetChildElement<Text>("lblMultiple");
     }

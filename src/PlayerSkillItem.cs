@@ -155,7 +155,7 @@ public class PlayerSkillItem : UIBase
             isPreFree = false;
             freeTime = 0;
             // 购买了金币免费升级
-            if (UIManager.getInstance.GetView<MainUI>().IsSkillGoldLevelUp == true)
+            if (UIManager.getInstance.GetView<MainUI>().IsSkillGoldLevelUp)
             {
                 // The free state is dropped only when MainUI reports IsSkillGoldLevelUp; otherwise
                 // the button stays FREE.

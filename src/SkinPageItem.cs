@@ -16,7 +16,7 @@ public class SkinPageItem : UIBase
     /// Must equal the six SkinItem children; RefreshItem indexes skinArray with no bounds check.
     /// </summary>
     public static int Count = 6;
-    private SkinItem[] skinArray = new SkinItem[6];
+    private SkinItem[] skinArray = new SkinItem[Count];
     #region 系统函数
     protected override void InitView()
     {

@@ -166,7 +166,7 @@ public class UIBase : MonoBehaviour
         for (int i = 0; i < tweens.Length; i++)
         {
             if (tweens[i].TriggerGroup == group)
-                return tweens.Length <= 0 ? null : tweens[i];
+                return tweens[i];
         }
         
         return null;

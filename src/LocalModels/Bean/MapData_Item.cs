@@ -30,8 +30,8 @@ namespace LocalModels.Bean
         public string GoldenTotal { get; set; }
         protected override bool readImpl()
         {
-// Fields are read in sequence; adding or reordering a column needs the same change here.
-ID = readInt();
+            // Fields are read in sequence; adding or reordering a column needs the same change here.
+            ID = readInt();
             MinDistance = readFloat();
             MaxDistance = readFloat();
             // Stored as raw text; the code that uses it has to parse it.

@@ -36,8 +36,8 @@ namespace LocalModels.Bean
         public int AddExp { get; set; }
         protected override bool readImpl()
         {
-// Read order must match the column order in the data file.
-ID = readInt();
+            // Read order must match the column order in the data file.
+            ID = readInt();
             ObsType = readInt();
             PrefabName = readLocalString();
             Texture = readLocalString();

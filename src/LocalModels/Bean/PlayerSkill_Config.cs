@@ -24,8 +24,8 @@ namespace LocalModels.Bean
         public string SkillValue { get; set; }
         protected override bool readImpl()
         {
-// Read order must match the column order in the data file.
-Level = readInt();
+            // Read order must match the column order in the data file.
+            Level = readInt();
             SkillID = readInt();
             LevelUpCost = readLocalString();
             SkillValue = readLocalString();

@@ -22,8 +22,8 @@ namespace LocalModels.Bean
         public string RewardGold { get; set; }
         protected override bool readImpl()
         {
-// Read order must match the column order in the data file.
-Level = readInt();
+            // Read order must match the column order in the data file.
+            Level = readInt();
             Exp = readInt();
             RewardGold = readLocalString();
             return true;
