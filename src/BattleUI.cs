@@ -301,25 +301,25 @@ public class BattleUI : UIBase
         Vector2 centerPos = GameTool.WorldToUI(pos, goldAnimation);
         for (int i = 0; i < goldCount; i++)
         {
-            Image goldDes;
+            Image goldImage;
             if (listGoldAniPool.Count > 0)
             {
-                goldDes = listGoldAniPool.Dequeue();
-                goldDes.gameObject.SetActive(true);
+                goldImage = listGoldAniPool.Dequeue();
+                goldImage.gameObject.SetActive(true);
             }
             else
             {
-                goldDes = new GameObject("GoldAni").AddComponent<Image>();
-                goldDes.transform.SetParent(goldAnimation);
-                goldDes.transform.localScale = Vector3.one;
-                goldDes.transform.localPosition = Vector3.zero;
-                goldDes.sprite = ResourcesManager.GetSprite("U_zhujiemian_018");
-                goldDes.rectTransform.sizeDelta = new Vector2(75, 75);
-                goldDes.gameObject.AddComponent<GoldAnimation>();
-                goldDes.gameObject.layer = 5;
+                goldImage = new GameObject("GoldAni").AddComponent<Image>();
+                goldImage.transform.SetParent(goldAnimation);
+                goldImage.transform.localScale = Vector3.one;
+                goldImage.transform.localPosition = Vector3.zero;
+                goldImage.sprite = ResourcesManager.GetSprite("U_zhujiemian_018");
+                goldImage.rectTransform.sizeDelta = new Vector2(75, 75);
+                goldImage.gameObject.AddComponent<GoldAnimation>();
+                goldImage.gameObject.layer = 5;
             }
-            goldDes.rectTransform.anchoredPosition = centerPos;
-            GoldAnimation goldAni = goldDes.GetComponent<GoldAnimation>();
+            goldImage.rectTransform.anchoredPosition = centerPos;
+            GoldAnimation goldAni = goldImage.GetComponent<GoldAnimation>();
             goldAni.MoveXMin = 400;
             goldAni.MoveXMax = 500;
             goldAni.flyDuration = 0.5f;

@@ -23,14 +23,11 @@ public class BuffManager : SingleBase<BuffManager>
 
    private void ReadBuffTempComplete(TextAsset data)
    {
-       string str = string.Empty;
        if (data != null)
        {
-           str = data.text;
-
            // Records are separated by '|' and empty records are skipped. A later record with the
            // same id overwrites an earlier one.
-           var temps = str.Split('|');
+           var temps = data.text.Split('|');
 
            for (int i = 0; i < temps.Length; i++)
            {

@@ -146,20 +146,20 @@ public class GameManager : SingletonMono<GameManager>
             // No ads before the total number of games reaches the opening threshold.
             if (totalNum >= GameConfig.InsertOpenNum)
             {
-                var num=0;
+                var adInterval=0;
                 // Each range is (min, max], with min excluded and max included. When ranges
-                // overlap, the last match wins. With no match num stays 0, so an ad shows every
-                // time this is called.
+                // overlap, the last match wins. With no match adInterval stays 0, so an ad shows
+                // every time this is called.
                 foreach (var item in GameConfig.DicInsertVideoConfig)
                 {
                     if (totalNum > item.Key[0] && totalNum <= item.Key[1])
                     {
-                        num = item.Value;
+                        adInterval = item.Value;
                     }
                 }
                 
                 // Example: required count 3 and counter 3 shows the ad and restarts the count.
-                if (insertVideoGameNum >= num)
+                if (insertVideoGameNum >= adInterval)
                 {
                     insertVideoGameNum = 0;
                     SDKManager.ShowInsertVideo();

@@ -109,26 +109,26 @@ public static class GameTool
     public static string GoldToString(this double gold)
     {
         string GoldStr = string.Empty;
-        int value = 0;
-        double doubleValue = UnitConversion(gold, ref value);
+        int unitIndex = 0;
+        double doubleValue = UnitConversion(gold, ref unitIndex);
 
-        if (value > 0)
+        if (unitIndex > 0)
         {
             double FloorValue = System.Math.Floor(doubleValue);
             if (FloorValue.ToString().Length >= 3)
             {
                 // Suffixes cover up to 60 divisions. A larger count has no key in the dictionary.
-                GoldStr = string.Format("{0}{1}", FloorValue.ToString(), dicUnitAbbreviate[value]);
+                GoldStr = string.Format("{0}{1}", FloorValue.ToString(), dicUnitAbbreviate[unitIndex]);
             }
             else
             {
                 switch (FloorValue.ToString().Length)
                 {
                     case 1:
-                        GoldStr = string.Format("{0}{1}", doubleValue.ToString("0.00"), dicUnitAbbreviate[value]);
+                        GoldStr = string.Format("{0}{1}", doubleValue.ToString("0.00"), dicUnitAbbreviate[unitIndex]);
                         break;
                     case 2:
-                        GoldStr = string.Format("{0}{1}", doubleValue.ToString("0.0"), dicUnitAbbreviate[value]);
+                        GoldStr = string.Format("{0}{1}", doubleValue.ToString("0.0"), dicUnitAbbreviate[unitIndex]);
                         break;
                 }
             }

@@ -135,16 +135,16 @@ public class MainUI : UIBase {
 
             for (int i = 0; i < this.transform.childCount; i++)
             {
-                Transform ob = this.transform.GetChild(i);
-                ob.gameObject.SetActive(!ob.name.Contains("btnSkip"));
+                Transform child = this.transform.GetChild(i);
+                child.gameObject.SetActive(!child.name.Contains("btnSkip"));
             }
         }
         else
         {
             for (int i = 0; i < this.transform.childCount; i++)
             {
-                Transform ob = this.transform.GetChild(i);
-                ob.gameObject.SetActive(ob.name.Contains("btnSkip"));
+                Transform child = this.transform.GetChild(i);
+                child.gameObject.SetActive(child.name.Contains("btnSkip"));
             }
         }
     }
