@@ -209,6 +209,11 @@ public class MapControl : SingletonMono<MapControl>
 
     private void LoadObs()
     {
+        // A clipped grid's extent depends on maxDistance, so the cache holds only while it stays.
+        if (maxDistance != PlayerInfo.MaxDistance)
+        {
+            dicRange.Clear();
+        }
         //清理整个列表数据
         foreach (KeyValuePair<int, List<RangeInfo>> item in dicRange)
         {
@@ -220,11 +225,6 @@ public class MapControl : SingletonMono<MapControl>
             }
         }
         //根据玩家解锁的区域加载障碍物对象
-        // A clipped grid's extent depends on maxDistance, so the cache holds only while it stays.
-        if (maxDistance != PlayerInfo.MaxDistance)
-        {
-            dicRange.Clear();
-        }
         maxDistance = PlayerInfo.MaxDistance;
         List<MapDataItem> mapDataArray = DataModuleManger.GetDataModule<MapDataModulle>().GetDataArray(maxDistance);
         List<ObsDataItem> obsArray = null;
